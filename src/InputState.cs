@@ -79,6 +79,17 @@ namespace AvatarWorkOut
         }
 
 
+        // Helper for checking if a button is held down on any player's gamepad.
+        public bool IsButtonHeld(Buttons button)
+        {
+            for (int i = 0; i < MaxInputs; i++)
+                if (CurrentGamePadStates[i].IsButtonDown(button))
+                    return true;
+
+            return false;
+        }
+
+
         // Helper for checking if a control is the menu select button on either
         // keyboard or gamepad. The playerIndex parameter specifies which player
         // to read input for.

@@ -10,6 +10,8 @@ namespace AvatarWorkOut
         {
             using (ValetParkingIncGame game = new ValetParkingIncGame())
             {
+                // Two game pads, driven from the keyboard (see README).
+                game.Components.Add(new Stubs.KeyboardGamePads(game));
                 game.Run();
             }
         }

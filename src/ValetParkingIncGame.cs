@@ -62,6 +62,10 @@ namespace AvatarWorkOut
             // Back-buffer contents between frames follow the platform's default instead of a fixed
             // choice.
             e.GraphicsDeviceInformation.PresentationParameters.RenderTargetUsage = RenderTargetUsage.PlatformContents;
+            // With multisampling preferred the desktop framework asks the GL driver for 32 samples,
+            // which drivers refuse, and then no device is made; 4 samples are widely served.
+            e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount =
+                Math.Min(e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount, 4);
         }
 
 
