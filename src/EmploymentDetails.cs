@@ -42,14 +42,17 @@ namespace AvatarWorkOut
                 // this object.
                 if (parts.Length != 6)
                     return false;
+                // All five numbers are parsed before any field is set, so a parse failure leaves
+                // this object as it was.
+                int[] numbers = new int[5];
+                for (int i = 0; i < numbers.Length; i++)
+                    numbers[i] = int.Parse(parts[i + 1]);
                 this.ProfileName = parts[0];
-                // A parse failure part way leaves earlier fields already overwritten before false
-                // is returned.
-                this.EmployedAtLot = int.Parse(parts[1]);
-                this.SuccessfulDaysAtLot = int.Parse(parts[2]);
-                this.NoDamageBonus = int.Parse(parts[3]);
-                this.AllCustomersServedBonus = int.Parse(parts[4]);
-                this.LessWaitTimeBonus = int.Parse(parts[5]);
+                this.EmployedAtLot = numbers[0];
+                this.SuccessfulDaysAtLot = numbers[1];
+                this.NoDamageBonus = numbers[2];
+                this.AllCustomersServedBonus = numbers[3];
+                this.LessWaitTimeBonus = numbers[4];
 
                 return true;
             }

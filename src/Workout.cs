@@ -502,10 +502,11 @@ namespace AvatarWorkOut
                     {
                         // Lights in the high group are on only at High quality; the medium group
                         // is on at Medium or High.
-                        light.Enabled = (renderingQuality == DetailPreference.High);
-                        // This null check comes after light was already dereferenced on the line
-                        // above.
-                        if (light != null) light.AffectedInCode = true;
+                        if (light != null)
+                        {
+                            light.Enabled = (renderingQuality == DetailPreference.High);
+                            light.AffectedInCode = true;
+                        }
                     }
                 }
 
@@ -514,10 +515,12 @@ namespace AvatarWorkOut
                     // medium detail group, based on renderingQuality
                     foreach (ILight light in lightGroup.Lights)
                     {
-                        light.Enabled = (renderingQuality == DetailPreference.Medium) ||
-                            (renderingQuality == DetailPreference.High);
-
-                        if (light != null) light.AffectedInCode = true;
+                        if (light != null)
+                        {
+                            light.Enabled = (renderingQuality == DetailPreference.Medium) ||
+                                (renderingQuality == DetailPreference.High);
+                            light.AffectedInCode = true;
+                        }
                     }
                 }
 
@@ -1937,11 +1940,9 @@ namespace AvatarWorkOut
                 {
                     this.ScreenManager.IdleAnimationsTrainer[trainerAnimationIndex].Update(gameTime.ElapsedGameTime, false);
                     currentBoneTransformsTrainer = this.ScreenManager.IdleAnimationsTrainer[trainerAnimationIndex].BoneTransforms;
-                    // This end check looks at the controlling player's idle type, not
-                    // trainerAnimationIndex; the step ends only when that animation has reached
-                    // its end.
-                    if (this.ScreenManager.IdleAnimationsTrainer[(int)currentType_ControllingPlayer].CurrentPosition ==
-                        this.ScreenManager.IdleAnimationsTrainer[(int)currentType_ControllingPlayer].Length)
+                    // The step ends when the trainer's own idle animation has reached its end.
+                    if (this.ScreenManager.IdleAnimationsTrainer[trainerAnimationIndex].CurrentPosition ==
+                        this.ScreenManager.IdleAnimationsTrainer[trainerAnimationIndex].Length)
                     {
                         trainerCurrentlyShowingSteps = false;
                     }
@@ -1973,9 +1974,10 @@ namespace AvatarWorkOut
 
         private void HandleTrainerIdleAnimation(GameTime gameTime)
         {
-            // Always advances idle animation 3 and only on its end restarts a random idle 0..2;
-            // the next frame sets index 3 again, so 0..2 are never played here.
-            trainerAnimationIndex = 3;
+            // Coming from a move (index above 3) the trainer starts on idle 3; the idle that is
+            // playing advances, and on its end a random idle 0..2 restarts and plays next.
+            if (trainerAnimationIndex > 3)
+                trainerAnimationIndex = 3;
             this.ScreenManager.IdleAnimationsTrainer[trainerAnimationIndex].Update(gameTime.ElapsedGameTime, false);
             currentBoneTransformsTrainer = this.ScreenManager.IdleAnimationsTrainer[trainerAnimationIndex].BoneTransforms;
             if (this.ScreenManager.IdleAnimationsTrainer[trainerAnimationIndex].CurrentPosition ==
@@ -2549,13 +2551,12 @@ namespace AvatarWorkOut
         /// </summary>
         private void triggerVictoryCelebrations()
         {
-            // Each effect position is fired once, the first one on the ninth frame; after that,
-            // while positions remain, the counter is reset to 35 every frame, so the remaining
-            // ones fire on consecutive frames.
+            // Each effect position is fired once, the first one on the tenth frame; after each
+            // one the counter starts again from 35, so the effects are spaced 35 frames apart.
             if (_listOfEffectTriggerPositions.Count > 0)
             {
                 _triggerNow--;
-                if (_triggerNow > 0)
+                if (_triggerNow <= 0)
                 {
                     _triggerNow = 35;
                     myEffect.Trigger(_listOfEffectTriggerPositions[0]);

@@ -189,7 +189,7 @@ namespace Tests
                 foreach (Buttons button in Enum.GetValues(typeof(Buttons)))
                     Pads.Release(pad, button);
             }
-            yield return Until(() => Screen<MainMenu>() != null || Screen<LoadingScreen>() != null, "the first menu");
+            yield return Until(() => ReachedMenu, "the first menu");
             LoadingScreen.Load(Screens, false, new MainMenu());
             yield return MenuIsUp();
         }
@@ -210,10 +210,16 @@ namespace Tests
 
         #endregion
 
+        /// <summary>Reads a field of the program, declared on the object's class or a base class.</summary>
         public static T Get<T>(object owner, string field)
         {
-            return (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-                                     .GetValue(owner);
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (info != null)
+                    return (T)info.GetValue(owner);
+            }
+            throw new MissingFieldException(owner.GetType().Name, field);
         }
     }
 
