@@ -63,11 +63,6 @@ namespace SynapseGaming.LightingSystem.Core
     {
         private readonly List<object> items = new List<object>();
 
-        public IList<object> Items
-        {
-            get { return items; }
-        }
-
         public void Submit(object item)
         {
             items.Add(item);

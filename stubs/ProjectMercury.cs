@@ -44,7 +44,7 @@ namespace ProjectMercury
         }
     }
 
-    public class Particle
+    internal class Particle
     {
         public Vector2 Position;
         public Vector2 Velocity;

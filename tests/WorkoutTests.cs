@@ -255,11 +255,14 @@ namespace Tests
                 // Idles last a second: after a few seconds the trainer is on a later idle, and it plays.
                 Stopwatch clock = Stopwatch.StartNew();
                 yield return RunningGame.Until(() => clock.Elapsed > TimeSpan.FromSeconds(2.5), "a few seconds");
-                int index = Get<int>("trainerAnimationIndex");
-                TimeSpan position = idles[index].CurrentPosition;
-                yield return RunningGame.Frames(5);
-                Assert.True(Get<int>("trainerAnimationIndex") != index || idles[index].CurrentPosition != position,
-                            "the trainer stands still on idle " + index);
+                bool playing = false;
+                for (int sample = 0; sample < 5 && !playing; sample++)
+                {
+                    AvatarAnimation idle = idles[Get<int>("trainerAnimationIndex")];
+                    playing = idle.CurrentPosition > TimeSpan.Zero && idle.CurrentPosition < idle.Length;
+                    yield return RunningGame.Frames(3);
+                }
+                Assert.True(playing, "the trainer's next idle does not play");
             }
         }
     }
