@@ -931,6 +931,9 @@ namespace AvatarWorkOut
             // main menu right after.
             sceneInterface.Unload();
             this.ScreenManager.Game.Components.Remove(fadeOffEffect);
+            // The popup outlives the workout: answers given after it are no longer the workout's.
+            this.ScreenManager.informationMessageBox.Accepted -= new EventHandler<EventArgs>(InformationMessageBoxEvent);
+            this.ScreenManager.informationMessageBox.Cancelled -= new EventHandler<EventArgs>(InformationMessageBoxEvent);
             scene = null;
             environment = null;
         }
