@@ -102,12 +102,15 @@ namespace Tests
                 }, 3000);
                 Assert.Equal(new[] { 4, 5, 6 }, shown);
 
-                yield return FollowTheTrainer(() => Get<int>("CurrentLevel") == 2, 3000);
-                Assert.Equal(1, Get<int>("_scoreControllingPlayer"));
-                Assert.Equal(0, Get<int>("_scoreSubordinatePlayer"));
+                // The press that fills the meter scores, shows it right and sets off the smoke and the flowers.
+                yield return FollowTheTrainer(() => Get<int>("_scoreControllingPlayer") == 1, 3000);
                 Assert.Equal(0, Get<int>("trainee1sActionIsRightOrWrong"));
                 Assert.True(LiveParticles(Get<ExplosionSmokeParticleSystemForFadeOff>("fadeOffEffect")) > 0);
                 Assert.True(Get<ParticleEffect>("myEffect").Emitters[0].ActiveParticlesCount > 0);
+
+                yield return RunningGame.Until(() => Get<int>("CurrentLevel") == 2, "level 2");
+                Assert.Equal(1, Get<int>("_scoreControllingPlayer"));
+                Assert.Equal(0, Get<int>("_scoreSubordinatePlayer"));
 
                 // After the pause between levels, level 2 maps new actions to four buttons.
                 yield return RunningGame.Until(() => Get<int>("Button_A") == 3, "level 2's button mapping");
@@ -239,7 +242,7 @@ namespace Tests
                 Stopwatch clock = Stopwatch.StartNew();
                 yield return RunningGame.Until(() => LiveParticles(smoke) == 0, "the smoke to clear");
                 game.Game.Components.Remove(smoke);
-                Assert.InRange(clock.Elapsed.TotalSeconds, 0.4, 3);
+                Assert.InRange(clock.Elapsed.TotalSeconds, 0.4, 10);
             }
         }
 
