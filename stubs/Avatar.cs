@@ -1,7 +1,8 @@
 // Stand-in for the Xbox avatar system (Microsoft.Xna.Framework.Avatar), which exists only on the
 // console. Descriptions and renderers hold nothing and draw nothing; the preset animations keep
 // time like the real ones (the workout ends a move when CurrentPosition reaches Length) and pose
-// every bone at rest.
+// every bone at rest. The four stands last several seconds each, none alike (4 to 7 s); the quick
+// moves last a second.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -91,7 +92,7 @@ namespace Microsoft.Xna.Framework.Avatar
 
         public AvatarAnimation(AvatarAnimationPreset preset)
         {
-            Length = TimeSpan.FromSeconds(1);
+            Length = TimeSpan.FromSeconds(preset <= AvatarAnimationPreset.Stand3 ? 4 + (int)preset : 1);
         }
 
         public TimeSpan Length { get; private set; }

@@ -70,7 +70,7 @@ namespace Tests
         [Fact]
         public void StartWithOneTraineeMakesTheComputerTraineeTwo()
         {
-            game.Run(Script());
+            game.Run(Script(), 240);
 
             IEnumerator Script()
             {
@@ -82,6 +82,15 @@ namespace Tests
                 Assert.Equal(0, game.Screens.ActiveControllers[0]);
                 yield return RunningGame.Until(() => RunningGame.Get<Sprite>(game.Top, "Gamer2Thumbnail") != null, "trainee 2's picture");
                 Assert.Equal(80, RunningGame.Get<Sprite>(game.Top, "Gamer2Thumbnail").mSpriteTexture.Width);
+
+                // Trainee 1 presses nothing after skipping the introduction: the computer plays and wins level 1.
+                GameScreen workout = game.Top;
+                yield return RunningGame.Until(() => RunningGame.Get<object>(workout, "avatarSubordinatePlayer_Sunburn") != null, "trainee 2's avatar");
+                yield return game.Tap(PlayerIndex.One, Buttons.B);
+                yield return RunningGame.Until(() => RunningGame.Get<int>(workout, "SyncOMeter_SubordinatePlayer") > 0, "the computer's meter to rise", 3000);
+                yield return RunningGame.Until(() => RunningGame.Get<int>(workout, "CurrentLevel") == 2, "the computer to win level 1", 6000);
+                Assert.Equal(1, RunningGame.Get<int>(workout, "_scoreSubordinatePlayer"));
+                Assert.Equal(0, RunningGame.Get<int>(workout, "_scoreControllingPlayer"));
             }
         }
 

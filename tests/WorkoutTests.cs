@@ -53,7 +53,10 @@ namespace Tests
                                                  Get<object>("avatarSubordinatePlayer_Sunburn") != null, "the trainer's introduction");
         }
 
-        /// <summary>Trainee 1 presses the button mapped to each step the trainer shows, until the condition holds.</summary>
+        /// <summary>
+        /// Trainee 1 presses the button mapped to each step the trainer shows, until the condition
+        /// holds. A trainee 2 on pad Two presses a wrong one, so that its stand does not hold up each step.
+        /// </summary>
         private IEnumerator FollowTheTrainer(Func<bool> until, int maxFrames)
         {
             for (int frame = 0; !until(); frame++)
@@ -62,10 +65,25 @@ namespace Tests
                 // Only moves (steps from 4 on) have buttons; between levels the step can be an idle.
                 int step = Get<int>("currentTrainerStep");
                 string field = buttonFields.Keys.FirstOrDefault(name => Get<int>(name) == step - 4);
-                if (field != null && !Get<bool>("player1CompletedSteps") && !Get<bool>("player1StartedSteps"))
-                    yield return game.Tap(PlayerIndex.One, buttonFields[field]);
-                else
+                string wrong = buttonFields.Keys.FirstOrDefault(name => Get<int>(name) != step - 4 && Get<int>(name) != 999);
+                bool press1 = field != null && !Get<bool>("player1CompletedSteps") && !Get<bool>("player1StartedSteps");
+                bool press2 = field != null && wrong != null && !game.Screens.AIPlayerEnrolledAsTrainee2 &&
+                              !Get<bool>("player2CompletedSteps") && !Get<bool>("player2StartedSteps");
+                if (!press1 && !press2)
+                {
                     yield return null;
+                    continue;
+                }
+                if (press1)
+                    game.Pads.Press(PlayerIndex.One, buttonFields[field]);
+                if (press2)
+                    game.Pads.Press(PlayerIndex.Two, buttonFields[wrong]);
+                yield return RunningGame.Frames(4);
+                if (press1)
+                    game.Pads.Release(PlayerIndex.One, buttonFields[field]);
+                if (press2)
+                    game.Pads.Release(PlayerIndex.Two, buttonFields[wrong]);
+                yield return RunningGame.Frames(4);
             }
         }
 
@@ -255,9 +273,10 @@ namespace Tests
             {
                 yield return StartWorkout(false);
                 AvatarAnimation[] idles = game.Screens.IdleAnimationsTrainer;
-                // Idles last a second: after a few seconds the trainer is on a later idle, and it plays.
-                Stopwatch clock = Stopwatch.StartNew();
-                yield return RunningGame.Until(() => clock.Elapsed > TimeSpan.FromSeconds(2.5), "a few seconds");
+                // Once every idle has played to its end, the one the trainer moves on to starts over and plays.
+                foreach (AvatarAnimation played in idles)
+                    played.CurrentPosition = played.Length;
+                yield return RunningGame.Frames(3);
                 bool playing = false;
                 for (int sample = 0; sample < 5 && !playing; sample++)
                 {
