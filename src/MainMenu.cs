@@ -235,6 +235,7 @@ namespace AvatarWorkOut {
                                     Guide.ShowSignIn(1, false);
                                     indexShowingIntentToEnroll = indx;
                                     playerIsShowingIntentToEnroll = true;
+                                    playerShowingIntentToEnrollIsTrainee1OrTrainee2 = 0;
                                     okToGoAhead = false;
                                 }
                             }
@@ -379,6 +380,9 @@ namespace AvatarWorkOut {
             EnrolledTraineeNamesOverlay = new Sprite();
             EnrolledTraineeNamesOverlay.Scale = 1.0f;
             EnrolledTraineeNamesOverlay.LoadContent(content, "EnrolledTraineeOverlay");
+
+            // The advice line sits under the enrolled trainees' names.
+            MessageDisplayPosition = MenuBlock.Position + new Vector2(27, 380);
 
             spriteBatch = ScreenManager.SpriteBatch;
 
@@ -587,6 +591,9 @@ namespace AvatarWorkOut {
                     GrayscaleButtonX.Draw(spriteBatch);
                 }
             }
+
+            spriteBatch.DrawString(spriteFont, TraineeAdvice, MessageDisplayPosition, MessageColor, 0, Vector2.Zero, .70f,
+                SpriteEffects.None, 0.0f);
             
             spriteBatch.End();
 

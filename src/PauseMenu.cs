@@ -149,7 +149,7 @@ namespace AvatarWorkOut
 
 
                     //B button takes that player back into the game
-                    if (GamePad.GetState(i).Buttons.B == ButtonState.Pressed)
+                    if (input.IsNewButtonPress(Buttons.B, i))
                     {
                         // B first dismisses a brag popup if one is up; only a second B exits the
                         // menu.

@@ -64,7 +64,7 @@ namespace AvatarWorkOut
                         }
 
                         //B button takes that player back into the game
-                        if (GamePad.GetState(i).Buttons.B == ButtonState.Pressed)
+                        if (input.IsNewButtonPress(Buttons.B, i))
                         {
                             // As in the pause menu, B first clears a purchase popup and only then
                             // returns to the main menu.

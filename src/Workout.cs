@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Microsoft.Xna.Framework;
@@ -128,6 +129,8 @@ namespace AvatarWorkOut
         // Don't load them twice.
         Avatar avatarControllingPlayer_Sunburn;
         Avatar avatarSubordinatePlayer_Sunburn;
+        bool avatar1LoadInProgress;
+        bool avatar2LoadInProgress;
         #endregion
 
         #region Avatar Declarations
@@ -394,11 +397,12 @@ namespace AvatarWorkOut
             {
                 if (currentGameState.Equals(GameState.TrainerWarmUpInfo))
                 {
-                    if (GamePad.GetState(playerIndex).IsButtonDown(Buttons.B))
+                    if (GamePad.GetState(playerIndex).IsButtonDown(Buttons.B) &&
+                        avatarControllingPlayer_Sunburn != null && avatarSubordinatePlayer_Sunburn != null)
                     {
-                        // Pressing B on any pad during the introduction skips it and starts level
-                        // 1's warm up; ranges are set before setButtonActions so the mapping uses
-                        // them.
+                        // Pressing B on any pad during the introduction, once both trainees'
+                        // avatars are loaded, skips it and starts level 1's warm up; ranges are
+                        // set before setButtonActions so the mapping uses them.
                         trainerCurrentlyShowingSteps = false;
                         TRAINER_BEGINSTEPS = TRAINER1_BEGINSTEPS;
                         TRAINER_ENDSTEPS = TRAINER1_ENDSTEPS;
@@ -782,22 +786,26 @@ namespace AvatarWorkOut
         private void TryToLoadPlayer1Avatar()
         {
             // A null gamer leaves the renderer null, so Update retries every frame during the
-            // introduction.
+            // introduction; once a load has started it is not started again.
             SignedInGamer signedInGamer = Gamer.SignedInGamers[controllingPlayer];
 
             // Load the avatar of player 1 when available.
-            if (signedInGamer != null )
+            if (signedInGamer != null && !avatar1LoadInProgress)
             {
                 // flagged as load in progress
+                avatar1LoadInProgress = true;
                 AvatarDescription.BeginGetFromGamer(signedInGamer, LoadAvatar1Description, null);
 
                 // Get the ample player picture too!
                 GamerProfile gamerProfile = signedInGamer.GetProfile();
                 Gamer1Thumbnail = new Sprite();
                 Gamer1Thumbnail.Scale = 1.0f / 2;
-                Gamer1Thumbnail.mSpriteTexture = Texture2D.FromStream(
-                this.ScreenManager.graphics.GraphicsDevice,
-                gamerProfile.GetGamerPicture());
+                using (Stream gamerPicture = gamerProfile.GetGamerPicture())
+                {
+                    Gamer1Thumbnail.mSpriteTexture = Texture2D.FromStream(
+                    this.ScreenManager.graphics.GraphicsDevice,
+                    gamerPicture);
+                }
 
                 // Gamer thumbnail.
                 gamer1ThumbnailRectangle = new Rectangle(vp.TitleSafeArea.Left, vp.TitleSafeArea.Top,
@@ -875,18 +883,22 @@ namespace AvatarWorkOut
             {
                 SignedInGamer signedInGamer = Gamer.SignedInGamers[subordinatePlayer];
                 // Load the avatar of player 2 when available.
-                if (signedInGamer != null)
+                if (signedInGamer != null && !avatar2LoadInProgress)
                 {
                     // flagged as load in progress
+                    avatar2LoadInProgress = true;
                     AvatarDescription.BeginGetFromGamer(signedInGamer, LoadAvatar2Description, null);
 
                     // Get the ample player picture too!
                     GamerProfile gamerProfile = signedInGamer.GetProfile();
                     Gamer2Thumbnail = new Sprite();
                     Gamer2Thumbnail.Scale = 1.0f / 2;
-                    Gamer2Thumbnail.mSpriteTexture = Texture2D.FromStream(
-                    this.ScreenManager.graphics.GraphicsDevice,
-                    gamerProfile.GetGamerPicture());
+                    using (Stream gamerPicture = gamerProfile.GetGamerPicture())
+                    {
+                        Gamer2Thumbnail.mSpriteTexture = Texture2D.FromStream(
+                        this.ScreenManager.graphics.GraphicsDevice,
+                        gamerPicture);
+                    }
 
                     // Gamer thumbnail.
                     gamer2ThumbnailRectangle = new Rectangle(vp.TitleSafeArea.Right  - SyncometerColor_SubordinatePlayer.mSpriteTexture.Width,
@@ -934,6 +946,7 @@ namespace AvatarWorkOut
             // The popup outlives the workout: answers given after it are no longer the workout's.
             this.ScreenManager.informationMessageBox.Accepted -= new EventHandler<EventArgs>(InformationMessageBoxEvent);
             this.ScreenManager.informationMessageBox.Cancelled -= new EventHandler<EventArgs>(InformationMessageBoxEvent);
+            content.Unload();
             scene = null;
             environment = null;
         }
@@ -1272,7 +1285,7 @@ namespace AvatarWorkOut
             if (currentGameState.Equals(GameState.WarmUp))
             {
                 #region Draw controller
-                if (_warmUpToLevelInProgressTransitionCounter < 0)
+                if (_warmUpToLevelInProgressTransitionCounter < 0 && _currentWarmUpStepBeingShown > 0)
                 {
                     // The sprite sheet holds 64-pixel button icons in a row; step 1 shows the icon
                     // at x = 0, step 2 at x = 64.

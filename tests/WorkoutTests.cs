@@ -106,9 +106,16 @@ namespace Tests
 
             IEnumerator Script()
             {
-                yield return StartWorkout(true);
-                yield return game.Tap(PlayerIndex.One, Buttons.B);
-                Assert.Equal(GameState.WarmUp, Get<GameState>("currentGameState"));
+                // B held from the Start press on skips the introduction only once both avatars are there.
+                yield return game.FreshMainMenu();
+                yield return game.Enrol(PlayerIndex.One, Buttons.A);
+                yield return game.Enrol(PlayerIndex.Two, Buttons.X);
+                game.Pads.Press(PlayerIndex.One, Buttons.B);
+                yield return game.Tap(PlayerIndex.One, Buttons.Start);
+                yield return RunningGame.Until(() => Workout != null && Get<GameState>("currentGameState") == GameState.WarmUp, "the warm up");
+                game.Pads.Release(PlayerIndex.One, Buttons.B);
+                Assert.NotNull(Get<object>("avatarControllingPlayer_Sunburn"));
+                Assert.NotNull(Get<object>("avatarSubordinatePlayer_Sunburn"));
 
                 // The warm up shows the three mapped actions once each, in button order, with their hints.
                 List<int> shown = new List<int>();
@@ -201,8 +208,11 @@ namespace Tests
                 yield return RunningGame.Until(() => RunningGame.Get<bool>(game.Top, "timeToMoveOn"), "the pause menu to take input");
                 yield return game.Tap(PlayerIndex.One, Buttons.X);
                 Assert.Equal("Quit current training session ?", Assert.IsType<MessageBoxScreen>(game.Top).message);
+                Workout left = Workout;
                 yield return game.Tap(PlayerIndex.One, Buttons.A);
                 yield return game.MenuIsUp();
+                // The workout's own content goes with it.
+                Assert.True(RunningGame.Get<Sprite>(left, "TrainerInfo").mSpriteTexture.IsDisposed);
             }
         }
 
