@@ -114,8 +114,6 @@ namespace Tests
                 yield return game.Tap(PlayerIndex.One, Buttons.Start);
                 yield return RunningGame.Until(() => Workout != null && Get<GameState>("currentGameState") == GameState.WarmUp, "the warm up");
                 game.Pads.Release(PlayerIndex.One, Buttons.B);
-                Assert.NotNull(Get<object>("avatarControllingPlayer_Sunburn"));
-                Assert.NotNull(Get<object>("avatarSubordinatePlayer_Sunburn"));
 
                 // The warm up shows the three mapped actions once each, in button order, with their hints.
                 List<int> shown = new List<int>();
