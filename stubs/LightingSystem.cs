@@ -237,7 +237,7 @@ namespace SynapseGaming.LightingSystem.Editor
     public class LightingSystemEditor { }
 }
 
-// Namespaces that Workout.2.cs imports but whose types the game never uses: one holder each, so the
+// Namespaces that Enumerations.cs imports but whose types the game never uses: one holder each, so the
 // imports resolve.
 namespace SynapseGaming.LightingSystem.Effects
 {
