@@ -359,7 +359,7 @@ namespace AvatarWorkOut
         int TRAINER_BEGINSTEPS;
         int TRAINER_ENDSTEPS;
         int CurrentLevel = 1;
-        int ISITTIMEFORAISSTEP = 100;
+        int aiActionDelay = 100;
         SpriteBatch spriteBatch;
         #endregion
 
@@ -581,7 +581,7 @@ namespace AvatarWorkOut
                 currentTrainerName = trainerNames[index];
                 // Fills the {0} placeholder once; a second LoadContent would find no placeholder
                 // left.
-                WarmupInfo = string.Format(WarmupInfo, (object)currentTrainerName);
+                WarmupInfo = string.Format(WarmupInfo, currentTrainerName);
 
                 #region Declarations for idle animations
                 // The three avatar tables are filled in parallel, so they must have at least as
@@ -1092,7 +1092,7 @@ namespace AvatarWorkOut
                     {
                         // When the level starts, both trainees are marked done so the trainer may
                         // show the first step at once.
-                        if (_warmUpToLevelInProgressTransitionCounter.Equals(00))
+                        if (_warmUpToLevelInProgressTransitionCounter.Equals(0))
                         {
                             player1CompletedSteps = true;
                             player2CompletedSteps = true;
@@ -1306,7 +1306,7 @@ namespace AvatarWorkOut
                 TrainerInfo.Draw(spriteBatch);
                 spriteBatch.DrawString(
                     infoFont,
-                    WarmupInfo.ToString(),
+                    WarmupInfo,
                     TrainerInfo.Position + new Vector2(40, 35),
                     Color.Yellow,
                     0f,
@@ -1490,19 +1490,19 @@ namespace AvatarWorkOut
         {
             // The following condition specifies that an AI is playing
             // If the AI is playing we will need to handle the flow of input as below.
-            int alpha = 0;
+            int aiAction = 0;
             if (this.ScreenManager.AIPlayerEnrolledAsTrainee2)
             {
                 // The AI acts once per randomly chosen delay of 50 to 149 frames, counted only
                 // while the second trainee has not completed its steps.
-                if (aiActionCounter++ > ISITTIMEFORAISSTEP)
+                if (aiActionCounter++ > aiActionDelay)
                 {
                     if (!currentTrainerStep.Equals(999) && !player2StartedSteps)
                     {
                         if (currentGameState.Equals(GameState.WarmUp))
                         {
                             // During warm up the AI always copies the step the trainer is showing.
-                            alpha = currentTrainerStep - 4;
+                            aiAction = currentTrainerStep - 4;
                         }
                         else
                         {
@@ -1521,14 +1521,14 @@ namespace AvatarWorkOut
                                     while (!unassignedStepFound)
                                     {
                                         index = random.Next(0, listOfAssignedTasks.Count);
-                                        alpha = listOfAssignedTasks[index] - 4;
-                                        if (!alpha.Equals(previousAIAction))
+                                        aiAction = listOfAssignedTasks[index] - 4;
+                                        if (!aiAction.Equals(previousAIAction))
                                             unassignedStepFound = true;
                                     }
                                 }
                                 else
                                 {
-                                    alpha = previousAIAction;
+                                    aiAction = previousAIAction;
                                 }
                             }
                             else
@@ -1540,7 +1540,7 @@ namespace AvatarWorkOut
                                     int tempResult = random.Next(1, 6);
                                     if (tempResult > 2)
                                     {
-                                        alpha = currentTrainerStep - 4;
+                                        aiAction = currentTrainerStep - 4;
                                     }
                                     else
                                     {
@@ -1556,20 +1556,20 @@ namespace AvatarWorkOut
                                             // A random pick from the assigned list can still land
                                             // on the correct action.
                                             int tempIndex = random.Next(0, listOfAssignedTasks.Count);
-                                            alpha = listOfAssignedTasks[tempIndex] - 4;
+                                            aiAction = listOfAssignedTasks[tempIndex] - 4;
                                         }
                                         else
                                         {
-                                            alpha = currentTrainerStep - 4;
+                                            aiAction = currentTrainerStep - 4;
                                         }
                                     }
                                 }
                             }
                         }
-                        previousAIAction = alpha;
+                        previousAIAction = aiAction;
                         previousTrainerAction = currentTrainerStep;
-                        PlayAnimation_SubordinatePlayer(alpha);
-                        ISITTIMEFORAISSTEP = random.Next(50, 150);
+                        PlayAnimation_SubordinatePlayer(aiAction);
+                        aiActionDelay = random.Next(50, 150);
                         aiActionCounter = 0;
                         return;
                     }
@@ -2189,9 +2189,8 @@ namespace AvatarWorkOut
 
         private void verifyWhetherSyncOMeterIsFull(float syncoMeterValue, int playerIndex)
         {
-            // Uses the same threshold as ENDOFLEVEL; keep the two in step, since Update ends the
-            // level on the same strict comparison.
-            if (syncoMeterValue > 85f)
+            // Update ends the level on the same strict comparison.
+            if (syncoMeterValue > ENDOFLEVEL)
             {
                 if (playerIndex.Equals(1))
                 {
@@ -2315,8 +2314,8 @@ namespace AvatarWorkOut
 
             this.desiredSyncometer2YPosition =
                 vp.Y - ((SyncOMeter_SubordinatePlayer * SyncometerColor_SubordinatePlayer.mSpriteTexture.Height / 100));
-            // A negative index can come from the AI path, where alpha is a step minus 4; the meter
-            // has already been scored, but no animation is restarted.
+            // A negative index can come from the AI path, where aiAction is a step minus 4; the
+            // meter has already been scored, but no animation is restarted.
             if (animationIndex < 0)
                 return;
             if (animationIndex < 3)
