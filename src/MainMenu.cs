@@ -332,9 +332,8 @@ namespace AvatarWorkOut {
             spriteFont = content.Load<SpriteFont>("Arial");
 
             lightingSystemManager = new LightingSystemManager(ScreenManager.Game.Services,content);
-            SplashScreenGameComponent sSCmp = 
-                    new SplashScreenGameComponent(ScreenManager.Game, ScreenManager.graphics);
-            ScreenManager.Game.Components.Add(sSCmp);
+            ScreenManager.Game.Components.Add(
+                    new SplashScreenGameComponent(ScreenManager.Game, ScreenManager.graphics));
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
 
@@ -352,8 +351,7 @@ namespace AvatarWorkOut {
 
             // Integer division centres the texture; for example a 1280 wide viewport and an 800
             // wide texture give X = 240.
-            Vector2 menuBlockBgPosition = new Vector2((viewport.Width - MenuBlock.mSpriteTexture.Width) / 2, (viewport.Height - MenuBlock.mSpriteTexture.Height) / 2);
-            MenuBlock.Position = menuBlockBgPosition;
+            MenuBlock.Position = new Vector2((viewport.Width - MenuBlock.mSpriteTexture.Width) / 2, (viewport.Height - MenuBlock.mSpriteTexture.Height) / 2);
 
             MenuBlockBackground = new Sprite();
             MenuBlockBackground.Scale = 1.0f;
@@ -659,7 +657,7 @@ namespace AvatarWorkOut {
         private void updateAdvice(string advice, Color msgColor) {
             TraineeAdvice = advice;
             //Make the advice live on the screen for 4 seconds or so.
-            clearAdviceCounter = (int)4.0 * 60;
+            clearAdviceCounter = 4 * 60;
             MessageColor = msgColor;
         }
 

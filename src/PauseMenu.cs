@@ -185,8 +185,7 @@ namespace AvatarWorkOut
             MenuBlock.Scale = 1;
             MenuBlock.LoadContent(content, "PauseMenu");
             // Integer division centres the texture, rounding half-pixel offsets down.
-            Vector2 xy = new Vector2((viewPort.Width - MenuBlock.mSpriteTexture.Width) / 2, (viewPort.Height - MenuBlock.mSpriteTexture.Height) / 2);
-            MenuBlock.Position = xy;
+            MenuBlock.Position = new Vector2((viewPort.Width - MenuBlock.mSpriteTexture.Width) / 2, (viewPort.Height - MenuBlock.mSpriteTexture.Height) / 2);
 
             MenuBlockBackground = new Sprite();
             MenuBlockBackground.Scale = 1;

@@ -95,8 +95,7 @@ namespace AvatarWorkOut
             MenuBlock = new Sprite();
             MenuBlock.Scale = 1;
             MenuBlock.LoadContent(content, "Upsell");
-            Vector2 xy = new Vector2((viewPort.Width - MenuBlock.mSpriteTexture.Width) / 2, (viewPort.Height - MenuBlock.mSpriteTexture.Height) / 2);
-            MenuBlock.Position = xy;
+            MenuBlock.Position = new Vector2((viewPort.Width - MenuBlock.mSpriteTexture.Width) / 2, (viewPort.Height - MenuBlock.mSpriteTexture.Height) / 2);
             
 
             spriteBatch = ScreenManager.SpriteBatch;
